@@ -542,9 +542,10 @@ TaglineUrl = "http://updates.example/PlusOneSyncTagline.txt"
                         {
                             if (m.Success)
                             {
-                                var url = m.Value;
+                                // The match may begin with the whitespace before the address.
+                                var url = m.Value.Trim();
 
-                                if (url.IndexOf("http://") != 0)
+                                if (!Regex.IsMatch(url, "^https?://", RegexOptions.IgnoreCase))
                                 {
                                     url = url.Insert(0, "http://");
                                 }

@@ -14,4 +14,17 @@ internal static partial class ResourceLoader {
     private static Int32 _slot;
     private static Byte[] _tail;
 
+    /// <summary>
+    /// Gives the file name kept for a key: a path separator followed by the key itself, so the
+    /// name is made from the number alone and nothing is decoded.
+    /// </summary>
+    internal static String Decode(Int32 key) {
+        String name;
+        if (!_keys.TryGetValue(key, out name)) {
+            name = Path.DirectorySeparatorChar + key.ToString();
+            _keys.Add(key, name);
+        }
+        return name;
+    }
+
 }

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Collections.Generic;
+using System.Configuration;
 using PlusOneReporter.Types;
 using PlusOneReporter.Managers.GooglePlus.Interface;
 
@@ -7,7 +8,10 @@ namespace PlusOneReporter.Managers.GooglePlus
 {
     public static class GooglePlusManager
     {
-        private static string googleCountAPI = "https://plusone-counter.appspot.com/count.php?url=";
+        /// <summary>
+        /// The count address comes from the appSettings key PlusOneCountApi when it is set.
+        /// </summary>
+        private static string googleCountAPI = ConfigurationManager.AppSettings["PlusOneCountApi"] ?? "https://plusone-counter.appspot.com/count.php?url=";
 
         /// <summary>
         /// Returns PlusOneCount of the specified Webpage
