@@ -86,7 +86,7 @@ namespace PlusOneReporter.StandIn
 
             catch (Exception)
             {
-                // The listener was closed.
+                // The listener was closed, or an answer failed: either ends the serving.
             }
         }
 
