@@ -102,9 +102,9 @@ namespace PlusOneReporter.StandIn
             if (rawUrl == "/ppc09-upgradeurl.txt" || rawUrl == "/PlusOneSyncTagline.txt")
                 return File.ReadAllText(Path.Combine(DataFolder, rawUrl.Substring(1)));
 
-            // The program does not escape the address, so everything after "url=" is the address.
+            // The program escapes the address, so everything after "url=" is the escaped address.
             if (rawUrl.StartsWith("/count.php?") && rawUrl.IndexOf("url=") != -1)
-                return "g:'" + Count(rawUrl.Substring(rawUrl.IndexOf("url=") + 4)) + "'";
+                return "g:'" + Count(Uri.UnescapeDataString(rawUrl.Substring(rawUrl.IndexOf("url=") + 4))) + "'";
 
             return null;
         }

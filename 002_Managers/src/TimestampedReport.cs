@@ -10,14 +10,15 @@ internal sealed class TimestampedReport : IGooglePlusReport
         // the per-page entries.
         string countDate = "<?xml version=\"1.0\"?> ";
         countDate += "<!-- Count date: ";
-        countDate = countDate + System.DateTime.Now.ToShortDateString() + " " + System.DateTime.Now.ToShortTimeString() + "\n";
+        countDate = countDate + System.DateTime.Now.ToShortDateString() + " " + System.DateTime.Now.ToShortTimeString() + " -->\n";
         countDate += "<urls> ";
         foreach (WebPageData webPageEntity in entityList)
         {
-            countDate += "<url> <webaddress>" + webPageEntity.Url + "\n";
-            countDate += "<plusonecount>" + webPageEntity.PlusOneCount + "\n";
-            countDate += "\n";
+            countDate += "<url> <webaddress>" + System.Security.SecurityElement.Escape(webPageEntity.Url) + "</webaddress>\n";
+            countDate += "<plusonecount>" + webPageEntity.PlusOneCount + "</plusonecount>\n";
+            countDate += "</url>\n";
         }
+        countDate += "</urls>";
 
         return countDate;
     }

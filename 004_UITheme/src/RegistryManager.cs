@@ -67,21 +67,23 @@ namespace UI.Theme
 		public string Read(string KeyName)
 		{
 			// Opening the registry key
-			RegistryKey SK = BaseKey.OpenSubKey (SubKeyName);
-			// If the RegistrySubKey does not exist
-			if (SK == null)
-				return null;
-			// A value of another type makes the cast throw, so null means either missing or not a
-			// string.
-			try
+			using (RegistryKey SK = BaseKey.OpenSubKey (SubKeyName))
 			{
-				// If the key exists, I return its value
-				return (string)SK.GetValue (KeyName);
-			}
-			//if it does not exists return null always
-			catch
-			{
-				return null;
+				// If the RegistrySubKey does not exist
+				if (SK == null)
+					return null;
+				// A value of another type makes the cast throw, so null means either missing or not a
+				// string.
+				try
+				{
+					// If the key exists, I return its value
+					return (string)SK.GetValue (KeyName);
+				}
+				//if it does not exists return null always
+				catch
+				{
+					return null;
+				}
 			}
 		}
 
@@ -91,17 +93,18 @@ namespace UI.Theme
 		/// </summary>
 		public int ReadDWORD(string KeyName)
 		{
-			RegistryKey SubKey = BaseKey.OpenSubKey(SubKeyName);			
-
-			if (SubKey == null)
-				return 0;
-			try
+			using (RegistryKey SubKey = BaseKey.OpenSubKey(SubKeyName))
 			{
-				return (int)SubKey.GetValue(KeyName);
-			}
-			catch
-			{
-				return 0;
+				if (SubKey == null)
+					return 0;
+				try
+				{
+					return (int)SubKey.GetValue(KeyName);
+				}
+				catch
+				{
+					return 0;
+				}
 			}
 		}
 
@@ -118,7 +121,7 @@ namespace UI.Theme
 			try
 			{
 				// Creating the registry key
-				RegistryKey SK = BaseKey.CreateSubKey (SubKeyName);
+				using (RegistryKey SK = BaseKey.CreateSubKey (SubKeyName))
 				// Wrtie the registry key
 				SK.SetValue (KeyName, Value);
 				return true;
@@ -141,15 +144,16 @@ namespace UI.Theme
 			try
 			{
 				// Creating the registry key
-				RegistryKey SK = BaseKey.CreateSubKey (SubKeyName);
-
-				// If the SubKeyName is null i.e. It does not exist, I return true
-				// saying that deleting has been successful
-				if (SK == null)
-					return true;
-				else
-					// If the SubKey exists I delete the value
-					SK.DeleteValue (KeyName);
+				using (RegistryKey SK = BaseKey.CreateSubKey (SubKeyName))
+				{
+					// If the SubKeyName is null i.e. It does not exist, I return true
+					// saying that deleting has been successful
+					if (SK == null)
+						return true;
+					else
+						// If the SubKey exists I delete the value
+						SK.DeleteValue (KeyName);
+				}
 				return true;
 			}
 			catch
@@ -168,7 +172,7 @@ namespace UI.Theme
 			{
 				// This is the very important function which deletes the structure
 				// along with the registry key
-				RegistryKey SK = BaseKey.OpenSubKey (SubKeyName);
+				using (RegistryKey SK = BaseKey.OpenSubKey (SubKeyName))
 				// A missing key counts as success, so the call can be repeated.
 				if(SK != null)
 				{
@@ -191,7 +195,7 @@ namespace UI.Theme
 			try
 			{
 				// From the OpenedKey knowing the number of SubOpenedKeys
-				RegistryKey SK = BaseKey.OpenSubKey (SubKeyName);
+				using (RegistryKey SK = BaseKey.OpenSubKey (SubKeyName))
 				// returning the number of subkeys under the current key
 				if(SK!=null)
 					return SK.SubKeyCount;
@@ -212,7 +216,7 @@ namespace UI.Theme
 			try
 			{
 				//opening the subkey
-				RegistryKey SK = BaseKey.OpenSubKey (SubKeyName);
+				using (RegistryKey SK = BaseKey.OpenSubKey (SubKeyName))
 				//if successfull
 				if(SK!=null)
 					return SK.ValueCount;	//return the number of valuse in this subkey

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using PlusOneReporter.Database.Concrete;
 using PlusOneReporter.Managers;
 using PlusOneReporter.Managers.GooglePlus;
@@ -72,7 +73,7 @@ namespace PlusOneReporter.Tests
         {
             var pages = new List<WebPageData>
             {
-                new WebPageData("http://a.example/x") { PlusOneCount = "12" },
+                new WebPageData("http://a.example/x?a=1&b=2") { PlusOneCount = "12" },
                 new WebPageData("http://b.example/y") { PlusOneCount = "" }
             };
             Directory.CreateDirectory(TestEnvironment.Folder);
@@ -82,10 +83,12 @@ namespace PlusOneReporter.Tests
             GooglePlusManager.SaveReport(text, pages);
             GooglePlusManager.SaveReport(xml, pages);
 
-            Assert.Equal("Urls; Plusone Counts\nhttp://a.example/x;12\nhttp://b.example/y;\n", File.ReadAllText(text));
+            Assert.Equal("Urls; Plusone Counts\nhttp://a.example/x?a=1&b=2;12\nhttp://b.example/y;\n", File.ReadAllText(text));
             string timestamped = File.ReadAllText(xml);
             Assert.StartsWith("<?xml version=\"1.0\"?> <!-- Count date: ", timestamped);
-            Assert.EndsWith("\n<urls> <url> <webaddress>http://a.example/x\n<plusonecount>12\n\n<url> <webaddress>http://b.example/y\n<plusonecount>\n\n", timestamped);
+            XElement urls = XDocument.Parse(timestamped).Root;
+            Assert.Equal(new[] { "http://a.example/x?a=1&b=2", "http://b.example/y" }, urls.Elements("url").Select(url => (string)url.Element("webaddress")));
+            Assert.Equal(new[] { "12", "" }, urls.Elements("url").Select(url => (string)url.Element("plusonecount")));
         }
     }
 }

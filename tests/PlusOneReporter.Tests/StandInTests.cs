@@ -24,6 +24,7 @@ namespace PlusOneReporter.Tests
             Assert.Equal("12", GooglePlusManager.GetPlusOneCount("http://a.example/x"));
             Assert.Equal("345", GooglePlusManager.GetPlusOneCount("http://b.example/y"));
             Assert.Equal("0", GooglePlusManager.GetPlusOneCount("http://unlisted.example/z"));
+            Assert.Equal("67", GooglePlusManager.GetPlusOneCount("http://c.example/p?a=1&b=2#top"));
 
             _standIn.Dispose();
 

@@ -21,7 +21,7 @@ namespace PlusOneReporter.Managers.GooglePlus
         public static string GetPlusOneCount(string url)
         {
             //Request JSON string from Google's API
-            string plusCount = googleCountAPI + url;
+            string plusCount = googleCountAPI + System.Uri.EscapeDataString(url);
             // A failed request gives an empty string, which is parsed below into an empty count.
             string responseStr = CommonManager.GetURLContent(plusCount);
 
