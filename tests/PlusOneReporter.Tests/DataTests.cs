@@ -84,9 +84,9 @@ namespace PlusOneReporter.Tests
             GooglePlusManager.SaveReport(xml, pages);
 
             Assert.Equal("Urls; Plusone Counts\nhttp://a.example/x?a=1&b=2;12\nhttp://b.example/y;\n", File.ReadAllText(text));
-            string timestamped = File.ReadAllText(xml);
-            Assert.StartsWith("<?xml version=\"1.0\"?> <!-- Count date: ", timestamped);
-            XElement urls = XDocument.Parse(timestamped).Root;
+            string report = File.ReadAllText(xml);
+            Assert.StartsWith("<?xml version=\"1.0\"?> <!-- Count date: ", report);
+            XElement urls = XDocument.Parse(report).Root;
             Assert.Equal(new[] { "http://a.example/x?a=1&b=2", "http://b.example/y" }, urls.Elements("url").Select(url => (string)url.Element("webaddress")));
             Assert.Equal(new[] { "12", "" }, urls.Elements("url").Select(url => (string)url.Element("plusonecount")));
         }

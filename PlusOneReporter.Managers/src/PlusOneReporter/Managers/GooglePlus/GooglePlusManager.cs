@@ -83,11 +83,11 @@ namespace PlusOneReporter.Managers.GooglePlus
         private static IGooglePlusReport GetReportType(string fileName)
         {
             // The extension may appear anywhere in the name, and ".xml" is checked first, so
-            // "a.xml.txt" gives the timestamped report. Any name without ".xml" or ".txt" gets
+            // "a.xml.txt" gives the XML report. Any name without ".xml" or ".txt" gets
             // HTML.
             if (fileName.ToLower().IndexOf(".xml") != -1)
             {
-                return new TimestampedReport();
+                return new XmlReport();
             }
             else if (fileName.ToLower().IndexOf(".txt") != -1)
             {
