@@ -12,8 +12,6 @@ internal sealed class HtmlReport : IGooglePlusReport
         string records = string.Empty;
         Assembly assembly = Assembly.GetEntryAssembly();
 
-        assembly.GetManifestResourceNames();
-        
         // The template is an embedded resource of the entry assembly, so this name must match the
         // resource's namespace-qualified name exactly. If it does not, no stream is returned and
         // the StreamReader constructor throws.

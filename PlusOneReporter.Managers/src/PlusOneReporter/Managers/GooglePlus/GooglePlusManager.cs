@@ -21,11 +21,11 @@ namespace PlusOneReporter.Managers.GooglePlus
         public static string GetPlusOneCount(string url)
         {
             //Request JSON string from Google's API
-            string plusCount = googleCountAPI + System.Uri.EscapeDataString(url);
+            string countUrl = googleCountAPI + System.Uri.EscapeDataString(url);
             // A failed request gives an empty string, which is parsed below into an empty count.
-            string responseStr = CommonManager.GetURLContent(plusCount);
+            string responseStr = CommonManager.GetURLContent(countUrl);
 
-            return GetContentFromResult(responseStr); ;
+            return GetContentFromResult(responseStr);
         }
 
         /// <summary>
@@ -39,20 +39,20 @@ namespace PlusOneReporter.Managers.GooglePlus
             // The search for "g:" ignores case because it runs on a lowercased copy. The substring
             // is then cut from the original at the same positions. For example, "x G:'12' y" gives
             // "12".
-            string cpyConverted = responseStr.ToLower();
-            int startIndex = cpyConverted.IndexOf("g:");
+            string lowerResponse = responseStr.ToLower();
+            int startIndex = lowerResponse.IndexOf("g:");
 
             // The result is an empty string if "g:" or either quote after it is missing.
             if (startIndex != -1)
             {
-                startIndex = cpyConverted.IndexOf("'", startIndex);
+                startIndex = lowerResponse.IndexOf("'", startIndex);
                 if (startIndex != -1)
                 {
                     startIndex++;
-                    int endIndex = cpyConverted.IndexOf("'", startIndex);
+                    int endIndex = lowerResponse.IndexOf("'", startIndex);
                     if (endIndex != -1)
                     {
-                        result = responseStr.Substring(startIndex, endIndex - startIndex);;
+                        result = responseStr.Substring(startIndex, endIndex - startIndex);
                     }
                 }
             }
@@ -67,12 +67,10 @@ namespace PlusOneReporter.Managers.GooglePlus
         /// <param name="entityList">Webpages PlusOne count</param>
         public static void SaveReport(string fileName, List<WebPageData> entityList)
         {           
-            string countData = string.Empty;
-
             // The report format is decided by the file name alone, and the whole report is written
             // in one step, replacing any existing file.
             IGooglePlusReport googlePlusReport = GetReportType(fileName);
-            countData = googlePlusReport.GetReport(entityList);
+            string countData = googlePlusReport.GetReport(entityList);
 
             File.WriteAllText(fileName, countData);
         }
