@@ -357,21 +357,22 @@ TaglineUrl = "http://updates.example/PlusOneSyncTagline.txt"
         {
             WebPageData lastAdded = null;
             
-            // e must be a GeneratingProgressType. Otherwise t is null and the loop throws.
-            var t = e as GeneratingProgressType;
-            var progreeCounter = 0;
+            // e must be a GeneratingProgressType. Otherwise progressType is null and the loop
+            // throws.
+            var progressType = e as GeneratingProgressType;
+            var progressCounter = 0;
             var generatedCounter = 0;
             var rnd = new Random((int)DateTime.Now.Ticks);
             var maxDelayInSeconds = _OptionManager.GetOption().MaxDelayInSeconds;
             
-            foreach (var wpData in t.EntityList)
+            foreach (var wpData in progressType.EntityList)
             {
                 if (progressContext.Cancelled) break;
 
-                progreeCounter++;
+                progressCounter++;
                 // Progress is updated before each lookup. With 4 items, the third lookup starts at
                 // 0.75, and 1.0 is reached as the last one starts.
-                progressContext.UpdateProgress((double)progreeCounter / (double)t.EntityList.Count);
+                progressContext.UpdateProgress((double)progressCounter / progressType.EntityList.Count);
                 progressContext.UpdateStatus(wpData.Url);
                 progressContext.UpdateSubStatus("구글 플러스1 노출을 계산중입니다.");
                 
@@ -392,7 +393,7 @@ TaglineUrl = "http://updates.example/PlusOneSyncTagline.txt"
                 {
                     // Silent is true for the all-items run and false for the selected-items run.
                     // Only the latter shows per-address errors.
-                    if (!t.Silent)
+                    if (!progressType.Silent)
                     {
                         Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(delegate()
                         {                            
@@ -438,25 +439,25 @@ TaglineUrl = "http://updates.example/PlusOneSyncTagline.txt"
                 }));
 
                 // The suffix is dropped when exactly one address was processed.
-                string e_suject = "는 ";
-                if (progreeCounter == 1)
-                    e_suject = "";
+                string reasonParticle = "는 ";
+                if (progressCounter == 1)
+                    reasonParticle = "";
 
-                string msg = "작성하신 리포트 " + generatedCounter + "건 중 1건 이상 연속으로 노출 계산에 실패하였습니다. 실패사유" + e_suject +
+                string msg = "작성하신 리포트 " + generatedCounter + "건 중 1건 이상 연속으로 노출 계산에 실패하였습니다. 실패사유" + reasonParticle +
                   "계산 캡챠오류 이거나 홍길동님의 컴퓨터가 디도스 공격을 오인했습니다.";
 
                 Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(delegate()
                 {
                     // The warning appears only when some processed addresses failed. Addresses
                     // skipped by a cancel are not counted.
-                    if (generatedCounter < progreeCounter)
+                    if (generatedCounter < progressCounter)
                     {
                         MessageBox.Show(msg, "신고대타 +1 수집", MessageBoxButton.OK, MessageBoxImage.Asterisk);    
                     }
 
                     // The report covers the whole EntityList, including failed or unprocessed
                     // entries with their old values.
-                    WriteReport(t.EntityList);
+                    WriteReport(progressType.EntityList);
                 }));
             }
         }
