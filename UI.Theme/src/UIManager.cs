@@ -465,10 +465,10 @@ namespace UI.Theme
         /// version is greater than the running one, so a failed parse (0.0) never offers an
         /// upgrade.
         /// </summary>
-        private bool UpgradeCheckOnTheWeb(out double upgradeVersion, out string newlyWhat, out string downloadUrl)
+        private bool UpgradeCheckOnTheWeb(out double upgradeVersion, out string whatsNew, out string downloadUrl)
         {
             upgradeVersion = 0.0d;
-            newlyWhat = string.Empty;
+            whatsNew = string.Empty;
             downloadUrl = string.Empty;
 
             try
@@ -499,7 +499,7 @@ namespace UI.Theme
                                         line = streamReader.ReadLine();
 
                                         if (line.IndexOf("END[DETAILS") == -1)
-                                            newlyWhat = newlyWhat + line;
+                                            whatsNew = whatsNew + line;
                                     }
                                 }
                                 else if (line.IndexOf("START[URL") != -1)
@@ -520,16 +520,16 @@ namespace UI.Theme
         /// Due when at least 15 whole days have passed since the last recorded check. An unreadable
         /// date means the check is not due.
         /// </summary>
-        private bool TenDaysBeforeUpdateCheck()
+        private bool IsUpgradeCheckDue()
         {
             string value;
-            string lastCheckedDateNumberText;
+            string lastCheckedDateText;
 
             value = this._registryManager.Read(@"LAST-UPGRADE-CHECK");
-            lastCheckedDateNumberText = ReservedHolder.Decrypt(value, this._uimanagerType.Presenter);
+            lastCheckedDateText = ReservedHolder.Decrypt(value, this._uimanagerType.Presenter);
 
             DateTime lastCheckedDate;
-            if (DateTime.TryParse(lastCheckedDateNumberText, out lastCheckedDate))
+            if (DateTime.TryParse(lastCheckedDateText, out lastCheckedDate))
             {
                 TimeSpan offset = DateTime.Now - lastCheckedDate;
 
@@ -542,7 +542,7 @@ namespace UI.Theme
 
         public void AutoCheckUpgrade()
         {
-            if (this.TenDaysBeforeUpdateCheck())
+            if (this.IsUpgradeCheckDue())
             {
                 this.CheckUpgrade(true);
 
@@ -561,7 +561,7 @@ namespace UI.Theme
         {
             bool foundNewVersion = false;
             double upgradeVersion;
-            string newlyWhat = string.Empty;
+            string whatsNew = string.Empty;
             string downloadUrl = string.Empty;
 
             if (askUserToCheck)
@@ -573,7 +573,7 @@ namespace UI.Theme
 
             try
             {
-                foundNewVersion = this.UpgradeCheckOnTheWeb(out upgradeVersion, out newlyWhat, out downloadUrl);
+                foundNewVersion = this.UpgradeCheckOnTheWeb(out upgradeVersion, out whatsNew, out downloadUrl);
             }
 
             catch
@@ -589,7 +589,7 @@ namespace UI.Theme
             {
                 if (MessageBox.Show(Application.Current.MainWindow, @".泻" + this._uimanagerType.ApplicationName + @"
 
- " + newlyWhat + @"
+ " + whatsNew + @"
 
  。請點擊 [是] 按鈕進入更新。", @".泻" + this._uimanagerType.ApplicationName + @" 更新", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
                 {
