@@ -51,10 +51,9 @@ namespace PlusOneReporter
                 return;
             }
 
-            string text = txtMaxDelay.Text;
             int maxDelay;
 
-            if (int.TryParse(text, out maxDelay))
+            if (int.TryParse(txtMaxDelay.Text, out maxDelay))
             {
                 if (maxDelay < 0)
                 {
